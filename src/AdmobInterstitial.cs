@@ -1,0 +1,49 @@
+using UnityEngine;
+using GoogleMobileAds.Api;
+
+/// <summary>
+/// Keeps one AdMob interstitial loaded and replaces it after every close.
+/// </summary>
+public class AdmobInterstitial : MonoBehaviour
+{
+    public string iOSAdId;
+    public string anAdId;
+
+    private string adId;
+
+    private InterstitialAd interstitial;
+
+    void Start()
+    {
+        adId = anAdId;
+        RequestInterstitial();
+    }
+
+    public void Show()
+    {
+    }
+
+    private void RequestInterstitial()
+    {
+        interstitial = new InterstitialAd(adId);
+        AdRequest ade;
+        if (Define.DEBUG_MODE)
+        {
+            ade = new AdRequest.Builder().AddTestDevice ("SIMULATOR").Build ();
+        }
+        else
+        {
+            ade = new AdRequest.Builder().Build();
+        }
+        interstitial.LoadAd(ade);
+        interstitial.OnAdClosed += HandleAdClosed;
+    }
+
+    private void HandleAdClosed(object sender, System.EventArgs e)
+    {
+        // A closed InterstitialAd cannot be shown again, so it is destroyed and a new one is
+        // requested.
+        interstitial.Destroy();
+        RequestInterstitial();
+    }
+}
