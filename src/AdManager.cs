@@ -57,6 +57,7 @@ public class AdManager : MonoBehaviour
 
             InitBanner();
             InitInst();
+            SetNativeAd();
 
             initEnd = true;
         }));
@@ -183,9 +184,16 @@ public class AdManager : MonoBehaviour
     }
 
     public void ShowDilaogAd(int per = 100) {
+        if (Random.Range(0, 100) < per) {
+            ShowInstCore();
+        }
     }
 
     public void ShowInst(int perCount = 1, float delay = 0f) {
+        interstitialShowCount++;
+        if (interstitialShowCount >= perCount) {
+            Invoke("ShowInstCore", delay);
+        }
     }
 
     /// <summary>

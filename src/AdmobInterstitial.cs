@@ -21,6 +21,7 @@ public class AdmobInterstitial : MonoBehaviour
 
     public void Show()
     {
+        interstitial.Show();
     }
 
     private void RequestInterstitial()

@@ -159,6 +159,15 @@ public class AppManager : MonoBehaviour {
 			break;
 
 			case STATE.NORMAL:
+			{
+				if (isWatchMode) {
+					updateIntervalCount += Time.deltaTime;
+					if (updateIntervalCount > AD_SHOW_INTERVAL_SEC) {
+						updateIntervalCount = 0.0f;
+						adManager.ShowInst();
+					}
+				}
+			}
 			break;
 
 			case STATE.WATER_CHANGE:

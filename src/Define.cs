@@ -11,7 +11,7 @@ public class Define : MonoBehaviour {
 
     public static string APP_ID = "jellyfish";
     public static string OS_NAME = "android";
-    public static string SERVER_NOTICE_ROOT_URL = "http://notice.example/";
+    public static string SERVER_NOTICE_ROOT_URL = System.Environment.GetEnvironmentVariable("SERVER_NOTICE_ROOT_URL") ?? "http://notice.example/";
     /// <summary>
     /// Shared query string, for example "?appid=jellyfish&amp;osname=android&amp;version=4.4";
     /// later URLs add their own parameters with '&amp;'.
