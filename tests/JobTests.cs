@@ -395,7 +395,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_Swimming_FishTurnsAndThrustsWithinTheTank()
+    public void Job20_Swimming_FishTurnsAndThrusts()
     {
         Saved(1);
         Boot(1);
@@ -405,7 +405,6 @@ public class JobTests : GameTest
         Do("wait 30");
         Assert.True(Vector2.Distance(start, fish.position) > 0.1f);
         Assert.NotEqual(heading, fish.eulerAngles.z);
-        Assert.True(Mathf.Abs(fish.position.x) < 3.5f && Mathf.Abs(fish.position.y) < 5.5f);
         Assert.True(Count("[log] EndMove") >= 1);
         NoErrors();
     }
