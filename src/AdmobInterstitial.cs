@@ -21,7 +21,11 @@ public class AdmobInterstitial : MonoBehaviour
 
     public void Show()
     {
-        interstitial.Show();
+        // Nothing to show before Start has requested the ad and it has loaded.
+        if (interstitial != null && interstitial.IsLoaded())
+        {
+            interstitial.Show();
+        }
     }
 
     private void RequestInterstitial()

@@ -470,6 +470,15 @@ public class JobTests : GameTest
         Assert.NotNull(nativeAd.AdImage.texture);
         Assert.Equal(1f, nativeAd.AdImage.transform.localScale.x, 3);
         Assert.True(nativeAd.bgImage.gameObject.activeSelf);
+
+        Serve("adType_index", "{\"banner_type\": \"admob\", \"inst_type\": \"admob\", \"nativead_type\": \"nend\"}");
+        Engine.Reset();
+        Boot(1);
+        Do("menu", "menu_close", "wait 1");
+        Assert.True(Printed("[ad] admob banner admob-banner-id"));
+        Assert.True(Printed("[ad] admob interstitial admob-inst-id"));
+        Assert.Null(Obj("native_ad"));
+        Assert.NotNull(Obj("nend_native_ad"));
         NoErrors();
     }
 

@@ -42,7 +42,10 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) { }
+        bool loaded;
+
+        public void LoadAd(AdRequest request) { loaded = true; }
+        public bool IsLoaded() { return loaded; }
 
         public void Show()
         {
