@@ -43,6 +43,13 @@ public static class SceneBuilder
 
     static Light LightObj(string name, GameObject parent = null) { return Obj(name, parent).AddComponent<Light>(); }
 
+    static void Wall(string name, float x, float y, float width, float height)
+    {
+        GameObject wall = Obj(name, null, x, y);
+        wall.tag = "wall";
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+    }
+
     static void BuildDefault()
     {
         // Prefabs
@@ -120,6 +127,12 @@ public static class SceneBuilder
         imobileNativeAd.AnIMobileAdIds = new IMobileAdIds { spotId = "imobile-native-spot" };
         GameObject nendNativeAd = Obj("nend_native_ad", canvas);
         Obj("player_select", canvas).AddComponent<PlayerSelectPanel>();
+
+        // The tank's walls, along the edges that the fish's goals keep inside (-2.8..2.8 by -4..4.5).
+        Wall("wall_left", -3.3f, 0.25f, 1, 10.5f);
+        Wall("wall_right", 3.3f, 0.25f, 1, 10.5f);
+        Wall("wall_bottom", 0, -4.5f, 5.6f, 1);
+        Wall("wall_top", 0, 5, 5.6f, 1);
 
         // Player: the sprite frame is the one Player thrusts on, and mouse_pos sits at the mouth.
         GameObject player = Obj("player");

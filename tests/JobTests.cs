@@ -395,17 +395,23 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_Swimming_FishTurnsAndThrusts()
+    public void Job20_Swimming_FishTurnsThrustsAndTheWallsTurnItBack()
     {
         Saved(1);
         Boot(1);
         Transform fish = Find<Player>().transform;
         Vector3 start = fish.position;
         float heading = fish.eulerAngles.z;
-        Do("wait 30");
+        for (int i = 0; i < 60; i++)
+        {
+            Do("wait 10");
+            Assert.InRange(fish.position.x, -2.8f, 2.8f);
+            Assert.InRange(fish.position.y, -4f, 4.5f);
+        }
         Assert.True(Vector2.Distance(start, fish.position) > 0.1f);
         Assert.NotEqual(heading, fish.eulerAngles.z);
         Assert.True(Count("[log] EndMove") >= 1);
+        Assert.True(Printed("[log] OnCollisionEnter2D:True"));
         NoErrors();
     }
 

@@ -176,14 +176,57 @@ namespace UnityEngine
         public Vector2 velocity;
         public float mass = 1;
 
+        internal List<GameObject> touching = new List<GameObject>();
+
         /// <summary>A force over one fixed step of 0.02 s.</summary>
         public void AddForce(Vector2 force) { velocity += force * (0.02f / mass); }
+
+        /// <summary>
+        /// Moves by velocity, one axis at a time; the part of the step and of the velocity into a wall's box
+        /// is dropped, with the collider taken as the square around its circle. A touch that begins calls
+        /// OnCollisionEnter2D.
+        /// </summary>
+        internal void Step(float deltaTime, List<BoxCollider2D> walls)
+        {
+            var circle = GetComponent<Collider2D>();
+            float r = circle == null ? 0 : circle.radius * Mathf.Abs(transform.lossyScale.y);
+            if (circle == null) walls = new List<BoxCollider2D>();
+            float[] p = { transform.position.x, transform.position.y }, v = { velocity.x, velocity.y };
+            for (int a = 0; a < 2; a++)
+            {
+                float next = p[a] + v[a] * deltaTime;
+                foreach (BoxCollider2D wall in walls)
+                {
+                    float[] c = { wall.transform.position.x, wall.transform.position.y }, h = { wall.size.x / 2, wall.size.y / 2 };
+                    if (Mathf.Abs(p[1 - a] - c[1 - a]) >= h[1 - a] + r || Mathf.Abs(next - c[a]) >= h[a] + r || v[a] * (c[a] - p[a]) <= 0) continue;
+                    float limit = v[a] > 0 ? c[a] - h[a] - r : c[a] + h[a] + r;
+                    next = v[a] > 0 ? Mathf.Min(next, Mathf.Max(p[a], limit)) : Mathf.Max(next, Mathf.Min(p[a], limit));
+                    v[a] = 0;
+                }
+                p[a] = next;
+            }
+            transform.position = new Vector3(p[0], p[1], transform.position.z);
+            velocity = new Vector2(v[0], v[1]);
+            List<GameObject> touches = walls.Where(w => Mathf.Abs(p[0] - w.transform.position.x) <= w.size.x / 2 + r + 1e-4f
+                && Mathf.Abs(p[1] - w.transform.position.y) <= w.size.y / 2 + r + 1e-4f).Select(w => w.gameObject).ToList();
+            foreach (GameObject wall in touches.Except(touching).ToList())
+            {
+                foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>()) Engine.Call(behaviour, "OnCollisionEnter2D", new Collision2D { gameObject = wall });
+            }
+            touching = touches;
+        }
     }
 
     /// <summary>A circle of radius times the object's scale around its position.</summary>
     public class Collider2D : Behaviour
     {
         public float radius = 0.5f;
+    }
+
+    /// <summary>An axis-aligned box of size around its position, such as a wall of the tank.</summary>
+    public class BoxCollider2D : Behaviour
+    {
+        public Vector2 size = new Vector2(1, 1);
     }
 
     public class Collision2D
