@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -35,10 +36,10 @@ public static class Host
             case "":
                 return;
             case "light":
-                Find<LightChanger>().progressLightType();
+                if (OnScreen("light")) Find<LightChanger>().progressLightType();
                 break;
             case "select":
-                Find<PlayerSelectPanel>().OnButtonClick(int.Parse(arg));
+                Find<PlayerSelectPanel>()?.OnButtonClick(int.Parse(arg));
                 break;
             case "yes":
             case "no":
@@ -55,7 +56,7 @@ public static class Host
                 string[] xy = arg.Split(' ');
                 Input.Press(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
                 Engine.Frame(FRAME_SEC);
-                Find<Player>().OnUserTap();
+                Find<Player>()?.OnUserTap();
                 Input.Release();
                 break;
             case "pause":
@@ -71,17 +72,27 @@ public static class Host
                     Console.WriteLine("(unknown command: " + line + ")");
                     return;
                 }
-                Find<ButtonManager>().OnButtonInput(words[0]);
+                if (OnScreen(words[0])) Find<ButtonManager>().OnButtonInput(words[0]);
                 break;
         }
         Run(FRAMES_AFTER_COMMAND);
     }
 
+    /// <summary>The first active T, or null after a plain line saying there is none.</summary>
     static T Find<T>() where T : UnityEngine.Object
     {
         T found = UnityEngine.Object.FindObjectOfType<T>();
-        if (!found) throw new InvalidOperationException("no " + typeof(T).Name + " on screen");
+        if (!found) Console.WriteLine("(no " + typeof(T).Name + " on screen)");
         return found;
+    }
+
+    /// <summary>A hidden button takes no tap: true only while the Canvas shows a button of that name.</summary>
+    static bool OnScreen(string buttonName)
+    {
+        GameObject canvas = GameObject.Find("Canvas");
+        if (canvas && canvas.GetComponentsInChildren<UnityEngine.UI.Button>().Any(b => b.name == buttonName)) return true;
+        Console.WriteLine("(not on screen: " + buttonName + ")");
+        return false;
     }
 
     static void Type(string text)
@@ -94,6 +105,7 @@ public static class Host
             return;
         }
         var codePanel = Find<DataTransferCodeInputPanel>();
+        if (!codePanel) return;
         codePanel.inputField.text = text;
         codePanel.OnTextChange();
     }
@@ -104,6 +116,6 @@ public static class Host
         var codePanel = UnityEngine.Object.FindObjectOfType<DataTransferCodeInputPanel>();
         if (namePanel) namePanel.OnButtonClick(buttonName);
         else if (codePanel) codePanel.OnButtonClick(buttonName);
-        else Find<ServerNoticeDialog>().OnButtonClick(buttonName);
+        else Find<ServerNoticeDialog>()?.OnButtonClick(buttonName);
     }
 }

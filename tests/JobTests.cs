@@ -167,13 +167,13 @@ public class JobTests : GameTest
     {
         Saved(1);
         Boot(1);
-        Do("name");
+        Do("menu", "name");
         Assert.True(Printed("[text] name_input: 小明"));
         Do("type 小\\n红", "ok");
         Assert.Equal("小红", PlayerPrefs.GetString("playerName"));
         Assert.Equal("[text] name_text: 小红", Last("[text] name_text"));
         Assert.Null(Find<NameInputPanel>());
-        Do("name", "type 小蓝", "cancel");
+        Do("menu", "name", "type 小蓝", "cancel");
         Assert.Equal("小红", PlayerPrefs.GetString("playerName"));
         Assert.Null(Find<NameInputPanel>());
         NoErrors();
@@ -185,7 +185,7 @@ public class JobTests : GameTest
         Saved(1);
         PlayerPrefs.SetString("DeviceUniqueIdentifier", "device-1");
         Boot(1);
-        Do("reset", "no");
+        Do("menu", "reset", "no");
         Assert.Equal("小明", PlayerPrefs.GetString("playerName"));
         Do("reset", "yes");
         Assert.Equal("水母", PlayerPrefs.GetString("playerName"));
@@ -241,7 +241,7 @@ public class JobTests : GameTest
     {
         Saved(1);
         Boot(1);
-        Do("data_transfer_add", "yes");
+        Do("menu", "data_transfer_add", "yes");
         string dialog = Last("[dialog] 存档码 / 您的存档码是：");
         string code = dialog.Substring(dialog.IndexOf('：') + 1, 8);
         var kept = new WWW("http://127.0.0.1:" + Port + "/dataTransfer_get?code=" + code);
@@ -270,9 +270,9 @@ public class JobTests : GameTest
         string date = DaysAgo(10);
         var added = new WWW("http://127.0.0.1:" + Port + "/dataTransfer_add?name=" + WWW.EscapeURL("小红") + "&date_text=" + date + "&user_id=u1");
         string code = LitJson.JsonMapper.ToObject<DataTransferAddResult>(added.text).code;
-        Do("data_transfer_get", "type wrong", "ok");
+        Do("menu", "data_transfer_get", "type wrong", "ok");
         Assert.True(Printed("[dialog] 存档码不对，请再输入一次。 [好的]"));
-        Do("data_transfer_get", "type " + code, "ok");
+        Do("menu", "data_transfer_get", "type " + code, "ok");
         Assert.True(Printed("[dialog] 存档码输入成功。已为您恢复了数据。 [好的]"));
         Assert.Equal(date, PlayerPrefs.GetString("firstSaveDate"));
         Do("yes");
@@ -287,7 +287,7 @@ public class JobTests : GameTest
         Saved(1);
         Boot(1);
         Assert.Equal("[text] sound_text: 音乐 OFF", Last("[text] sound_text"));
-        Do("sound");
+        Do("menu", "sound");
         Assert.True(AudioManager.Instance.MuteMode);
         Assert.Equal("[bgm] stop", Last("[bgm]"));
         Assert.Equal("[text] sound_text: 音乐 ON", Last("[text] sound_text"));
@@ -301,7 +301,7 @@ public class JobTests : GameTest
     {
         Saved(1);
         Boot(1);
-        Do("bgm");
+        Do("menu", "bgm");
         Assert.Equal("[text] bgm_text: BGM:2", Last("[text] bgm_text"));
         Assert.Equal("[bgm] play bgm2", Last("[bgm]"));
         Do("bgm", "bgm");
@@ -319,6 +319,7 @@ public class JobTests : GameTest
         Boot(1);
         var lights = Find<LightChanger>().lightObjectList;
         string[] labels = { "2", "3", "4", "OFF", "1" };
+        Do("menu");
         for (int i = 0; i < labels.Length; i++)
         {
             Do("light");
@@ -341,7 +342,7 @@ public class JobTests : GameTest
         Assert.Equal(Mathf.Lerp(10, 60, fish.localScale.y / 5.3f), spot.lightSmall.spotAngle, 3);
         Assert.Equal(fish.position.x, Obj("light_top").transform.position.x, 3);
 
-        Do("light");
+        Do("menu", "light");
         var light2 = lights[1].GetComponent<Light>();
         float angle = light2.spotAngle;
         Do("wait 5");
@@ -493,7 +494,7 @@ public class JobTests : GameTest
     {
         Saved(1);
         Boot(1);
-        Do("other_apps", "review");
+        Do("menu", "other_apps", "review");
         Assert.True(Printed("[url] " + Define.OTHER_APPS_URL));
         Assert.True(Printed("[url] " + Define.AN_STORE_URL));
     }
@@ -503,7 +504,7 @@ public class JobTests : GameTest
     {
         Saved(1);
         Boot(1);
-        Do("quit", "no");
+        Do("menu", "quit", "no");
         Assert.False(Engine.quitRequested);
         Do("quit", "yes");
         Assert.True(Engine.quitRequested);

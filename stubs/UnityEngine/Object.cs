@@ -62,7 +62,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
-        internal IEnumerable<T> GetComponentsInChildren<T>()
+        public IEnumerable<T> GetComponentsInChildren<T>()
         {
             if (!activeInHierarchy) return Enumerable.Empty<T>();
             return components.OfType<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>()));
