@@ -197,8 +197,8 @@ public class AdManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Any network error, a reply not shaped like JSON, or an empty array "[]" yields a default
-    /// AdTypeData instead of a parse.
+    /// Any network error, a reply that does not parse as an AdTypeData, or an empty array "[]"
+    /// yields a default AdTypeData.
     /// </summary>
     private IEnumerator GetJson(System.Action<AdTypeData> callback) {
         string serverNoticeUrl = Define.SERVER_ADTYPE_URL;
@@ -210,17 +210,24 @@ public class AdManager : MonoBehaviour
            && IsJson(www.text)
            && www.text != "[]") {
             //jsonにパース
-            var data = JsonMapper.ToObject<AdTypeData> (www.text);
+            AdTypeData data;
+            try {
+                data = JsonMapper.ToObject<AdTypeData> (www.text);
+            } catch (System.Exception) {
+                data = new AdTypeData ();
+            }
             callback(data);
         } else {
             Debug.Log(www.error);
             var data = new AdTypeData ();
             callback (data);
         }
+        www.Dispose();
     }
 
     /// <summary>
-    /// Only checks the outer brackets after trimming; "{x}" passes and then fails in the parser.
+    /// Only checks the outer brackets after trimming; "{x}" passes and then fails in the parser,
+    /// which GetJson catches.
     /// </summary>
     bool IsJson(string input)
     {

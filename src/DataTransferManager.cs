@@ -59,8 +59,7 @@ public class DataTransferManager : MonoBehaviour
     {
         bool isLangJa = true;
         string url = Define.DATA_TRANSFER_GET_URL;
-        // The code is appended without escaping.
-        url += "&code=" + code;
+        url += "&code=" + WWW.EscapeURL(code);
         StartCoroutine(
             GetJson(url, delegate (string resultText)
         {

@@ -10,7 +10,7 @@ public class Food : MonoBehaviour {
         mousePosObj = GameObject.Find("mouse_pos");
         // The eat radius grows with the player's scale but never drops below 0.15, so a small
         // jellyfish can still catch food.
-        distance = Mathf.Max(FindObjectOfType<Player>().transform.localScale.x / 2.1f, 0.15f);
+        distance = Mathf.Max(Mathf.Abs(FindObjectOfType<Player>().transform.localScale.x) / 2.1f, 0.15f);
 	}
 	
 	// Update is called once per frame

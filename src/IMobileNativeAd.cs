@@ -127,7 +127,6 @@ public class IMobileNativeAd : MonoBehaviour
         int textNum = 1;
         string allText = this.AdTitle.text;
 
-        // An empty title still shows the first letter attempt: Substring(0,1) on "" throws.
         this.AdTitle.text = string.Empty;
 
         while (true)
@@ -135,7 +134,7 @@ public class IMobileNativeAd : MonoBehaviour
             timer+=Time.deltaTime;
             if (timer>this.textEffectLetterInterval)
             {
-                this.AdTitle.text = allText.Substring(0,textNum);
+                this.AdTitle.text = allText.Substring(0,Mathf.Min(textNum,allText.Length));
                 timer = 0f;
                 textNum++;
                 if (textNum>allText.Length)

@@ -148,7 +148,7 @@ public class Player : MonoBehaviour
         // Scale is treated as 0..1 of a 5.3 maximum and pulled a fifth toward 1, so the squash
         // runs from 15% for small fish down to 3%. E.g. scale 2.65: per 0.5 -> 0.6 -> scaleDiff
         // 0.078.
-        float per = Mathf.Min(1, transform.localScale.x / 5.3f);
+        float per = Mathf.Min(1, Mathf.Abs(transform.localScale.x) / 5.3f);
         per = per + (1 - per) / 5f;
         float scaleDiff = Mathf.Lerp(0.15f, 0.03f, per);
 
@@ -435,7 +435,7 @@ public class Player : MonoBehaviour
     float GetAddForceMagnification()
     {
         // Scale 3 gives 0.8 + 1 = 1.8 times the force.
-        float magnification = 0.8f + transform.localScale.x / 3f;
+        float magnification = 0.8f + Mathf.Abs(transform.localScale.x) / 3f;
         return magnification;
     }
 

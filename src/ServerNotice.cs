@@ -79,11 +79,19 @@ public class ServerNotice : MonoBehaviour
         string serverNoticeUrl = Define.SERVER_NOTICE_URL;
         WWW www = new WWW(serverNoticeUrl);
         yield return www;
-        // Network errors and non-JSON bodies both give an empty list, so the callback always runs
-        // once.
+        // Network errors, non-JSON bodies and bodies that are not a notice array all give an empty
+        // list, so the callback always runs once.
         if (www.error == null && IsJson(www.text))
         {
-            serverNoticeData[] dataList = JsonMapper.ToObject<serverNoticeData[]>(www.text);
+            serverNoticeData[] dataList;
+            try
+            {
+                dataList = JsonMapper.ToObject<serverNoticeData[]>(www.text);
+            }
+            catch (Exception)
+            {
+                dataList = new serverNoticeData[0];
+            }
             callback(dataList);
         }
         else
@@ -92,12 +100,13 @@ public class ServerNotice : MonoBehaviour
             serverNoticeData[] emptyDataList = new serverNoticeData[0];
             callback(emptyDataList);
         }
+        www.Dispose();
     }
 
     private bool IsJson(string input)
     {
-        // Only a rough shape test on the outer brackets; malformed JSON inside can still throw in
-        // JsonMapper.
+        // Only a rough shape test on the outer brackets; JSON that then fails to parse is caught in
+        // GetJson.
         input = input.Trim();
         return input.StartsWith("{") && input.EndsWith("}")
                || input.StartsWith("[") && input.EndsWith("]");

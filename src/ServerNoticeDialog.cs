@@ -72,10 +72,11 @@ public class ServerNoticeDialog : MonoBehaviour
 
             if (www.error == null)
             {
-                if (www.texture != null)
+                Texture2D texture = www.textureNonReadable;
+                if (texture != null)
                 {
                     // Applied only when the download succeeded and produced a texture.
-                    rawImage.texture = www.textureNonReadable;
+                    rawImage.texture = texture;
                 }
             }
         }

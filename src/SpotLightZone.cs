@@ -17,6 +17,7 @@ public class SpotLightZone : MonoBehaviour {
     /// Set on entry and exit so each crossing starts just one coroutine.
     /// </summary>
     private bool isInside;
+    private int entryCount;
 
     public SpotLightZone()
     {
@@ -60,12 +61,13 @@ public class SpotLightZone : MonoBehaviour {
 
     private IEnumerator changeColor()
     {
+        int entry = ++entryCount;
         // Waits the fade-out time first so a quick exit and re-entry does not clash with a fade
         // still running.
         yield return new WaitForSeconds(colorDisableDuration);
 
-        // Drops the change if the fish has already left the zone.
-        if (!isInside)
+        // Drops the change if the fish has already left the zone or entered it again since.
+        if (!isInside || entry != entryCount)
         {
             yield break;
         }

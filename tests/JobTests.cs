@@ -85,6 +85,16 @@ public class JobTests : GameTest
         Host.Run(2);
         Assert.False(piece);
         Assert.False(foodManager.IsFoodExist());
+
+        // A flipped sprite has a negative x scale; a fish of scale 1.6 still eats within 0.76.
+        PlayerPrefs.SetString("firstSaveDate", DaysAgo(100));
+        Find<Player>().isFlip = true;
+        Find<GrowManager>().updatePlayerSizeOnly();
+        Do("food");
+        piece = foodManager.GetFoodObjList()[0];
+        piece.transform.position = Obj("mouse_pos").transform.position + new Vector3(0.5f, 0, 0);
+        Host.Run(1);
+        Assert.False(piece);
         NoErrors();
     }
 

@@ -133,6 +133,8 @@ namespace UnityEngine
 
         public Texture2D textureNonReadable { get { return texture; } }
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
+        /// <summary>The response is read whole when constructed, so nothing is left to release.</summary>
+        public void Dispose() { }
     }
 
     public static class Resources

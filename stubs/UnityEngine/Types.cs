@@ -68,6 +68,7 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180;
         public const float Rad2Deg = 180 / PI;
         public static float Min(float a, float b) { return a < b ? a : b; }
+        public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Abs(float f) { return System.Math.Abs(f); }
