@@ -201,9 +201,7 @@ public class AdManager : MonoBehaviour
     /// yields a default AdTypeData.
     /// </summary>
     private IEnumerator GetJson(System.Action<AdTypeData> callback) {
-        string serverNoticeUrl = Define.SERVER_ADTYPE_URL;
-
-        WWW www = new WWW (serverNoticeUrl);
+        WWW www = new WWW (Define.SERVER_ADTYPE_URL);
         yield return www;
 
         if(www.error == null

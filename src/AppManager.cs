@@ -327,11 +327,7 @@ public class AppManager : MonoBehaviour {
 			GoogleAnalytics.Send("/ReviewDialog/" + (result ? "yes" : "no"));
 			
 			if (result) {
-				string reviewUrl = string.Empty;
-
-				reviewUrl = Define.AN_STORE_URL;
-				
-				Application.OpenURL(reviewUrl);
+				Application.OpenURL(Define.AN_STORE_URL);
 			}
 				
 		});

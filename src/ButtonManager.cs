@@ -112,10 +112,7 @@ public class ButtonManager : MonoBehaviour {
 			UpdateBgmConfigButtonText();
 			break;
 		case "review":
-			string reviewUrl = string.Empty;
-			reviewUrl = Define.AN_STORE_URL;
-			
-			Application.OpenURL(reviewUrl);
+			Application.OpenURL(Define.AN_STORE_URL);
 			break;
 		case "quit":
 				string questStr = !isLangJa ? "Quit Application?" : "要退出游戏吗？";

@@ -99,8 +99,7 @@ public class DataTransferManager : MonoBehaviour
     /// </summary>
     IEnumerator GetJson(string url, Action<string> callback)
     {
-        var serverNoticeUrl = url;
-        WWW www = new WWW(serverNoticeUrl);
+        WWW www = new WWW(url);
         yield return www;
 
         //json形式かどうかで判定

@@ -57,7 +57,7 @@ public class FoodManager : MonoBehaviour {
     public void PostFood()
     {
         Vector2 pos = new Vector2(UnityEngine.Random.Range(-2.5f,2.5f), 5.0f);
-        GameObject food = Instantiate(foodPrefab,pos,this.transform.rotation) as GameObject;
+        GameObject food = Instantiate(foodPrefab,pos,this.transform.rotation);
         food.name = "food";
         AddCurrentFood(food);
     }

@@ -18,9 +18,7 @@ public class IMobileBanner : MonoBehaviour {
         // False, so the SDK will not rotate this banner itself.
         const bool autoReload = false;
 
-        ids = new IMobileAdIds ();
-        // The Android ids replace the fresh object, so AnIMobileAdIds must be assigned in the
-        // Inspector.
+        // The Android ids are used, so AnIMobileAdIds must be assigned in the Inspector.
         ids = AnIMobileAdIds;
 
         IMobileSdkAdsUnityPlugin.registerInline("YOUR_SITE_ID", "YOUR_MEDIA_ID", ids.spotId);

@@ -11,7 +11,6 @@ public class IMobileInterstitial : MonoBehaviour {
 
     void Start()
     {
-        ids = new IMobileAdIds ();
         ids = AnIMobileAdIds;
 
         IMobileSdkAdsUnityPlugin.registerFullScreen("YOUR_SITE_ID", "YOUR_MEDIA_ID", ids.spotId);

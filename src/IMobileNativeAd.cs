@@ -61,7 +61,6 @@ public class IMobileNativeAd : MonoBehaviour
     {
         isInit = true;
 
-        ids = new IMobileAdIds ();
         ids = AnIMobileAdIds;
         IMobileSdkAdsUnityPlugin.registerInline("YOUR_SITE_ID", "YOUR_MEDIA_ID", ids.spotId);
 

@@ -40,12 +40,12 @@ public class Light4 : MonoBehaviour {
         foreach (Vector3 pos in tempPosList) {
             float interval = Random.Range (0.2f, 0.5f);
             yield return new WaitForSeconds (interval);
-            GameObject obj = Instantiate (smallEffectPrefab, pos, Quaternion.identity) as GameObject;
+            Instantiate (smallEffectPrefab, pos, Quaternion.identity);
         }
         yield return new WaitForSeconds (0.5f);
         // The large effect is placed where the player is at that moment, not at the last recorded
         // position.
-        GameObject objLarge = Instantiate (largeEffectPrefab, playerObj.transform.position, Quaternion.identity) as GameObject;
+        Instantiate (largeEffectPrefab, playerObj.transform.position, Quaternion.identity);
 
     }
 }

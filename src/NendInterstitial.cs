@@ -10,9 +10,8 @@ public class NendInterstitial : MonoBehaviour
 
     void Start()
     {
-        NendAdIds ids = new NendAdIds();
-        // The new object is discarded; AnNendIds must be assigned or this throws.
-        ids = AnNendIds;
+        // AnNendIds must be assigned or this throws.
+        NendAdIds ids = AnNendIds;
         NendUnityPlugin.AD.NendAdInterstitial.Instance.Load(ids.API_KEY, ids.SPOT_ID);
     }
 

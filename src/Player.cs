@@ -423,7 +423,7 @@ public class Player : MonoBehaviour
         if (a > 1.0f)
             a = 1.0f;
 
-        return (float)Mathf.Acos((float)a);
+        return Mathf.Acos(a);
     }
 
     bool IsCanAddForwardForce()
