@@ -26,16 +26,16 @@ public class AdmobBanner : MonoBehaviour
     void CreateBanner()
     {
         bannerView = new BannerView(adId, AdSize.Banner, AdPosition.Bottom);
-        AdRequest ade;
+        AdRequest request;
         if (Define.DEBUG_MODE)
         {
-            ade = new AdRequest.Builder().AddTestDevice ("SIMULATOR").Build ();
+            request = new AdRequest.Builder().AddTestDevice ("SIMULATOR").Build ();
         }
         else
         {
-            ade = new AdRequest.Builder().Build();
+            request = new AdRequest.Builder().Build();
         }
-        bannerView.LoadAd(ade);
+        bannerView.LoadAd(request);
 
         // Subscribed after LoadAd; a load that completed synchronously would be missed.
         bannerView.OnAdLoaded += AdShowed;

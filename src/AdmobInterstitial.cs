@@ -31,16 +31,16 @@ public class AdmobInterstitial : MonoBehaviour
     private void RequestInterstitial()
     {
         interstitial = new InterstitialAd(adId);
-        AdRequest ade;
+        AdRequest request;
         if (Define.DEBUG_MODE)
         {
-            ade = new AdRequest.Builder().AddTestDevice ("SIMULATOR").Build ();
+            request = new AdRequest.Builder().AddTestDevice ("SIMULATOR").Build ();
         }
         else
         {
-            ade = new AdRequest.Builder().Build();
+            request = new AdRequest.Builder().Build();
         }
-        interstitial.LoadAd(ade);
+        interstitial.LoadAd(request);
         interstitial.OnAdClosed += HandleAdClosed;
     }
 

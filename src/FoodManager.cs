@@ -123,38 +123,38 @@ public class FoodManager : MonoBehaviour {
 	private double _getPassedSecFromLastHungryParamUpdateDate()
 	{
 		DateTime now = DateTime.Now;
-		string nowSaveDateString = _getLastHungryParamUpdateDateString();
-		DateTime nowSaveDate = DateTime.FromBinary (Convert.ToInt64 (nowSaveDateString));
-		return  (now - nowSaveDate).TotalSeconds;
+		string lastUpdateDateString = _getLastHungryParamUpdateDateString();
+		DateTime lastUpdateDate = DateTime.FromBinary (Convert.ToInt64 (lastUpdateDateString));
+		return  (now - lastUpdateDate).TotalSeconds;
 	}
 
 	private string _getLastHungryParamUpdateDateString()
 	{
 		// When no timestamp is stored yet, the current time is stored first, so the first read
 		// counts as 0 seconds passed.
-		string nowSaveDateString = PlayerPrefs.GetString ( lastHungryParamUpdateDateSaveKey);
-		if(string.IsNullOrEmpty(nowSaveDateString))
+		string lastUpdateDateString = PlayerPrefs.GetString ( lastHungryParamUpdateDateSaveKey);
+		if(string.IsNullOrEmpty(lastUpdateDateString))
 		{
 			_updateLastHungryParamUpdateDateString();
 			return _getLastHungryParamUpdateDateString();
 		}else{
-			return nowSaveDateString;
+			return lastUpdateDateString;
 		}
 	}
 
 	private int _getHungryParam()
 	{
 		double passedSec = _getPassedSecFromLastHungryParamUpdateDate ();
-		int intraHungryParam = _getSavedHungryParam ();
+		int savedHungryParam = _getSavedHungryParam ();
 
 		// The value falls 100 points over 4 days, for example 86400 s (one day) costs (int)(0.25 *
 		// 100) = 25 points.
-		int hungryParam = intraHungryParam - (int)((passedSec / _getDeathHungrySeconds ()) * 100);
+		int hungryParam = savedHungryParam - (int)((passedSec / _getDeathHungrySeconds ()) * 100);
 		hungryParam = Mathf.Max (hungryParam, 0);
 
 		// Only a change is written, which also moves the timestamp to now; any leftover fraction
 		// of a point is discarded then.
-		if(hungryParam != intraHungryParam)
+		if(hungryParam != savedHungryParam)
 		{
 			_setSavedHungryParam(hungryParam);
 		}

@@ -149,9 +149,9 @@ public class GrowManager : MonoBehaviour {
 
     private double _getSizeFromSec(double sec)
     {
-        double pixelSize = 0.014f;
-        double lite1day = sec * (pixelSize / (60.0f * 60.0f * 24.0f));
-        return lite1day;
+        double sizePerDay = 0.014f;
+        double size = sec * (sizePerDay / (60.0f * 60.0f * 24.0f));
+        return size;
     }
 
     public string getCurrentSizeText()

@@ -66,7 +66,7 @@ public class IMobileNativeAd : MonoBehaviour
 
         // Start the SDK
         IMobileSdkAdsUnityPlugin.start(ids.spotId);
-        Action<IMobileNativeAdObject[]> ges = (IMobileNativeAdObject[] adArray) => {
+        Action<IMobileNativeAdObject[]> callback = (IMobileNativeAdObject[] adArray) => {
             // Only the first ad is used; an empty array would throw here.
             IMobileNativeAdObject ad = adArray[0];
 
@@ -99,7 +99,7 @@ public class IMobileNativeAd : MonoBehaviour
         };
 
 
-        IMobileSdkAdsUnityPlugin.getNativeAdData(ids.spotId, ges, false);
+        IMobileSdkAdsUnityPlugin.getNativeAdData(ids.spotId, callback, false);
     }
 
     void PlayImageUtScale()

@@ -286,8 +286,8 @@ public class Player : MonoBehaviour
         List<GameObject> foodList = foodManager.GetFoodObjList();
 
         float dist = 0;
-        float distMax = 0;
-        // Callers check IsFoodExist first; an empty list would throw here. distMax == 0 doubles as
+        float distMin = 0;
+        // Callers check IsFoodExist first; an empty list would throw here. distMin == 0 doubles as
         // "none picked yet".
         GameObject goalFoodObj = foodList[0];
 
@@ -296,9 +296,9 @@ public class Player : MonoBehaviour
 
             // Nearest food is measured from the mouse_pos object, not from the fish.
             dist = Vector2.Distance(obj.transform.position, mousePosObj.transform.position);
-            if (distMax == 0 || distMax > dist)
+            if (distMin == 0 || distMin > dist)
             {
-                distMax = dist;
+                distMin = dist;
                 goalFoodObj = obj;
             }
         }
@@ -393,12 +393,12 @@ public class Player : MonoBehaviour
     /// </summary>
     float GetTheta()
     {
-        Vector2 vel = transform.position;
+        Vector2 pos = transform.position;
         Vector2 goal = goalPos;
         Vector2 up = transform.up;
 
         //goalへの方向ベクトル偏角
-        Vector2 Goal = goal - vel;
+        Vector2 Goal = goal - pos;
         float Cos = Vector3.Dot(up, Goal);
         // 2つのベクトルから偏角を求めている部分
         float theta = Acosf(Cos / (Length(up) * Length(Goal)));
